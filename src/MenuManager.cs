@@ -172,15 +172,15 @@ public class MenuManager : MonoBehaviour
 	public void btnSoundOnOff()
 	{
 		bool isOn;	//Включено или нет
-		if (PlayerPrefs.GetInt("pause") == 0) //Изменяем число, которое вносим в память и заменяем проставленный спрайт кнопки
+		if (PlayerPrefs.GetInt("sound") == 0) //Изменяем число, которое вносим в память и заменяем проставленный спрайт кнопки
 		{
-			PlayerPrefs.SetInt("pause", 1);
+			PlayerPrefs.SetInt("sound", 1);
 			isOn = true;
 			imageSoundButton.sprite = soundEnabled; //Ставим нужную кнопку
 		}
 		else
 		{
-			PlayerPrefs.SetInt("pause", 0);
+			PlayerPrefs.SetInt("sound", 0);
 			isOn = false;
 			imageSoundButton.sprite = soundDisabled;
 		}
