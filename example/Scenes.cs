@@ -98,17 +98,17 @@ public static class Scenes
 		}
 
 		var waypointsRoot = Obj("Waypoints");
-		var waypoints = new Waypoint[12];
+		var waypoints = new Waypoint[24];
 		for (int i = 0; i < waypoints.Length; i++)
 		{
-			float a = i * Mathf.Deg2Rad * 30;
+			float a = i * Mathf.Deg2Rad * 15;
 			var wp = Obj("Waypoint" + i, waypointsRoot.transform, new Vector3(120 * MathF.Sin(a), 0.5f, 120 * MathF.Cos(a)));
 			waypoints[i] = wp.AddComponent<Waypoint>();
 			Box(wp, Vector3.zero, new Vector3(8, 4, 8), true);
 		}
 		for (int i = 0; i < waypoints.Length; i++)
 			waypoints[i].neighbours = new[] { waypoints[(i + 1) % waypoints.Length] };
-		var brakeZone = Obj("BrakeZone", null, (waypoints[2].transform.position + waypoints[3].transform.position) / 2);
+		var brakeZone = Obj("BrakeZone", null, (waypoints[4].transform.position + waypoints[6].transform.position) / 2);
 		brakeZone.tag = "BrakeZone";
 		Box(brakeZone, Vector3.zero, new Vector3(30, 4, 30), true);
 
@@ -262,7 +262,7 @@ public static class Scenes
 	{
 		var car = Obj("CivilianCar", prefabs);
 		var body = car.AddComponent<Rigidbody>();
-		body.mass = 1000;
+		body.mass = 400;
 		Box(Obj("Body", car.transform), new Vector3(0, 0.5f, 0), new Vector3(2, 1.5f, 4), false);
 		var script = car.AddComponent<CivilianCar>();
 		foreach (var (wheel, x, z) in new[] { ("FL", -0.8f, 1.3f), ("FR", 0.8f, 1.3f), ("RL", -0.8f, -1.3f), ("RR", 0.8f, -1.3f) })

@@ -42,6 +42,15 @@ public abstract class Play : IDisposable
 		return output.ToString().Substring(start);
 	}
 
+	// Waits half a second at a time until the program prints the text, for a minute at most.
+	protected string WaitFor(string text)
+	{
+		string seen = "";
+		for (int i = 0; i < 120 && !seen.Contains(text); i++) seen += Run("wait 0.5");
+		Assert.Contains(text, seen);
+		return seen;
+	}
+
 	// From the menu to the Game scene, which opens the shop by itself.
 	protected string OpenGame()
 	{
