@@ -82,7 +82,8 @@ public class GameTests : Play
 		Assert.Contains(new Vector3((pick.x + 300) / 2 - 150, (pick.z + 300) / 2 - 150, 0).ToString(), icon);
 		Assert.Contains("local (0.0, 0.0, 0.0)", Run("look Map/PlayerIcon"));
 		var arrow = GameObject.Find("Arrow").transform;
-		Assert.Equal(Mathf.Rad2Deg * System.MathF.Atan2(pick.x - arrow.position.x, pick.z - arrow.position.z), arrow.rotation.eulerAngles.y, 0);
+		float heading = Mathf.Rad2Deg * System.MathF.Atan2(pick.x - arrow.position.x, pick.z - arrow.position.z);
+		Assert.Equal((heading + 360) % 360, arrow.rotation.eulerAngles.y, 0);
 		Assert.Contains("DropIcon", Run("click btnClose", "drive " + pick.x + " " + pick.z, "wait 10", "click MapButton", "wait 0.1", "look"));
 	}
 
