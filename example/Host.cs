@@ -45,6 +45,11 @@ public static class Host
 				break;
 			case "drive":
 				var player = GameObject.FindGameObjectWithTag("Player");
+				if (player == null)
+				{
+					Console.WriteLine("no taxi to drive here");
+					break;
+				}
 				float x = float.Parse(words[1], CultureInfo.InvariantCulture), z = float.Parse(words[2], CultureInfo.InvariantCulture);
 				player.GetComponent<RCCCarControllerV2>().DriveTo(new Vector3(x, player.transform.position.y, z));
 				break;

@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		System.Collections.Generic.Dictionary<string, bool> bools;
 		public void SetBool(string name, bool value) { (bools ??= new System.Collections.Generic.Dictionary<string, bool>())[name] = value; }
-		public bool GetBool(string name) { return bools != null && bools.TryGetValue(name, out var v) && v; }
 	}
 
 	public class AudioSource : Behaviour

@@ -32,8 +32,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-	public class Graphic : Behaviour { }
-	public class MaskableGraphic : Graphic { }
+	public class MaskableGraphic : Behaviour { }
 
 	public class Text : MaskableGraphic
 	{
@@ -46,14 +45,12 @@ namespace UnityEngine.UI
 		public float fillAmount = 1;
 	}
 
-	public class Selectable : Behaviour { }
-
-	public class Button : Selectable
+	public class Button : Behaviour
 	{
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 
-	public class Slider : Selectable
+	public class Slider : Behaviour
 	{
 		float min, max = 1, current;
 		public float minValue { get { return min; } set { min = value; this.value = current; } }
