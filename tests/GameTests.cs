@@ -53,7 +53,9 @@ public class GameTests : Play
 		Assert.Contains("[ad]", Run("click PauseButton"));
 		Assert.DoesNotContain("[ad]", Run("click btnResume", "click PauseButton", "click btnResume", "click PauseButton"));
 		Assert.Contains("[url] https://", Run("click PopupPause/btnMoreGames"));
-		Run("click btnResume", "drive 0 40", "wait 1", "click PauseButton", "click PopupPause/btnRestart", "wait 0.1");
+		Run("click btnResume", "drive 0 40", "wait 1");
+		Assert.Equal(40, Player.position.z, 1);
+		Run("click PauseButton", "click PopupPause/btnRestart", "wait 0.1");
 		Assert.Equal(0, Player.position.z, 1);
 		Assert.Contains("[sound] click", Run("click btnResume", "send Canvas SoundPlay ClickSound"));
 		Run("click PauseButton", "click btnReload", "wait 0.1");
@@ -67,7 +69,9 @@ public class GameTests : Play
 	public void LeavingTheMapPutsTheTaxiBackAtTheSpawn()
 	{
 		StartDriving();
+		var taxi = Player;
 		Run("drive 0 400", "wait 8");
+		Assert.True(taxi == null);
 		Assert.Equal(0, Player.position.z, 1);
 	}
 
@@ -84,7 +88,9 @@ public class GameTests : Play
 		var arrow = GameObject.Find("Arrow").transform;
 		float heading = Mathf.Rad2Deg * System.MathF.Atan2(pick.x - arrow.position.x, pick.z - arrow.position.z);
 		Assert.Equal((heading + 360) % 360, arrow.rotation.eulerAngles.y, 0);
-		Assert.Contains("DropIcon", Run("click btnClose", "drive " + pick.x + " " + pick.z, "wait 10", "click MapButton", "wait 0.1", "look"));
+		Run("click btnClose");
+		DriveTo(pick, 10);
+		Assert.Contains("DropIcon", Run("click MapButton", "wait 0.1", "look"));
 	}
 
 	[Fact]
