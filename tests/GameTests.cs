@@ -132,7 +132,7 @@ public class GameTests : Play
 	{
 		StartDriving();
 		string shown = Run("send Audio(Clone) PlayMenuMusic", "send Audio(Clone) PlayGameMusic", "send Audio(Clone) PlayBuyCar");
-		Assert.Contains("[sound] menuMusic\n[sound] gameMusic\n[sound] buyCar".Replace("\\n", "\n"), shown);
+		Assert.Contains("[sound] menuMusic\n[sound] gameMusic\n[sound] buyCar", shown);
 		Run("send GameController AddScore 250");
 		Assert.Equal(10250, Scores);
 		Assert.Contains("OrderScreen/Scores \"10250\"", Run("look"));

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): cameras, audio, the animator, sprites and RectTransform.
-// Nothing is drawn or heard: AudioSource.Play prints "[sound] <clip>" while a listener is on.
+// Nothing is drawn, animated or heard: AudioSource.Play prints "[sound] <clip>" while a listener is on.
 
 namespace UnityEngine
 {
@@ -15,8 +15,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		System.Collections.Generic.Dictionary<string, bool> bools;
-		public void SetBool(string name, bool value) { (bools ??= new System.Collections.Generic.Dictionary<string, bool>())[name] = value; }
+		public void SetBool(string name, bool value) { }
 	}
 
 	public class AudioSource : Behaviour
