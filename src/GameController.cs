@@ -217,9 +217,7 @@ public class GameController : MonoBehaviour
 	{
 		Debug.Log("Принят заказ - направляемся к клиенту");
 
-		GameObject gameObject = (GameObject)Instantiate(civilianPrefabs[UnityEngine.Random.Range(0, civilianPrefabs.Length)], order.pickPoint.position, order.pickPoint.rotation);
-		
-		order.civilian = gameObject.GetComponent<Civilian>();
+		order.civilian = Instantiate(civilianPrefabs[UnityEngine.Random.Range(0, civilianPrefabs.Length)], order.pickPoint.position, order.pickPoint.rotation).GetComponent<Civilian>();
 		order.civilian.RegisterPickedUpCallback(OnCivilianPickup);
 
 		order.pickPoint.GetComponent<PickDrop>().RegisterArrivedCallback(OnArrivedToClient);
@@ -340,7 +338,7 @@ public class GameController : MonoBehaviour
 		}
 
 		PlayerPrefs.SetInt("CurrentTaxiIndex", index);
-		currentTaxiGo = (GameObject)Instantiate(Storage.Instance.GetTaxiByIndex(index));
+		currentTaxiGo = Instantiate(Storage.Instance.GetTaxiByIndex(index));
 		currentTaxiGo.name = Storage.Instance.GetTaxiByIndex(index).name;
 		currentTaxiGo.tag = "Player";
 

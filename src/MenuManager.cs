@@ -142,7 +142,7 @@ public class MenuManager : MonoBehaviour
 
 			for (int i = 2; i <= LevelMax; i++)								//Проходимся по уровням, начиная со второго, т.к. первая - есть прототип
 			{
-				GameObject levelButtonNew = Instantiate(levelButton) as GameObject;		//Клонируем кнопку выбора уровня
+				GameObject levelButtonNew = Instantiate(levelButton);		//Клонируем кнопку выбора уровня
 				levelButtonNew.transform.parent = panelLevels.transform;				//Устанавливаем её в окно панели с кнопками выбора уровня
 				levelButtonNew.name = "btnLevel" + i.ToString();						//Называем её по номеру
 				levelButtonNew.GetComponent<LevelButton>().levelNumber = i;				//Проставляем номер в кнопку
