@@ -145,22 +145,22 @@ public class Storage : MonoBehaviour
         speedBar.ShowBuyButton(ownedTaxi && carData.speed.level < maxUpgradeLevel);
         // The third argument is val plus UpgradeMod times the max level. For example, val 4 and
         // UpgradeMod 0.5 with max 7 gives 7.5.
-        speedBar.SetBarRange(0, maxPrameterValue, (float)carData.speed.val + (float)carData.UpgradeMod * maxUpgradeLevel);
+        speedBar.SetBarRange(0, maxPrameterValue, carData.speed.val + carData.UpgradeMod * maxUpgradeLevel);
         speedBar.Price = carData.speed.upgradePrice;
         speedBar.Value = carData.Speed;
 
         brakeBar.ShowBuyButton(ownedTaxi && carData.brake.level < maxUpgradeLevel);
-        brakeBar.SetBarRange(0, maxPrameterValue, (float)carData.brake.val + (float)carData.UpgradeMod * maxUpgradeLevel);
+        brakeBar.SetBarRange(0, maxPrameterValue, carData.brake.val + carData.UpgradeMod * maxUpgradeLevel);
         brakeBar.Price = carData.brake.upgradePrice;
         brakeBar.Value = carData.Brake;
 
         steeringBar.ShowBuyButton(ownedTaxi && carData.steering.level < maxUpgradeLevel);
-        steeringBar.SetBarRange(0, maxPrameterValue, (float)carData.steering.val + (float)carData.UpgradeMod * maxUpgradeLevel);
+        steeringBar.SetBarRange(0, maxPrameterValue, carData.steering.val + carData.UpgradeMod * maxUpgradeLevel);
         steeringBar.Price = carData.steering.upgradePrice;
         steeringBar.Value = carData.Steering;
 
         prestigeBar.ShowBuyButton(ownedTaxi && carData.prestige.level < maxUpgradeLevel);
-        prestigeBar.SetBarRange(0, maxPrameterValue, (float)carData.prestige.val + (float)carData.UpgradeMod * maxUpgradeLevel);
+        prestigeBar.SetBarRange(0, maxPrameterValue, carData.prestige.val + carData.UpgradeMod * maxUpgradeLevel);
         prestigeBar.Price = carData.prestige.upgradePrice;
         prestigeBar.Value = carData.Prestige;
 
