@@ -69,7 +69,7 @@ namespace UnityEngine
 		{
 			var list = new List<BoxCollider>();
 			foreach (var c in Engine.components)
-				if (c is BoxCollider b && b.enabled && b.gameObject.activeInHierarchy) list.Add(b);
+				if (c is BoxCollider b && Live(b)) list.Add(b);
 			return list;
 		}
 
